@@ -229,7 +229,7 @@ partial class MainForm {
         formatGroupBox.Controls.Add(rbAAC);
         formatGroupBox.Controls.Add(lblFormat);
         formatGroupBox.Font = new System.Drawing.Font("微软雅黑", 9F);
-        formatGroupBox.Location = new System.Drawing.Point(0, 0);
+        formatGroupBox.Location = new System.Drawing.Point(15, 150);
         formatGroupBox.Name = "formatGroupBox";
         formatGroupBox.Size = new System.Drawing.Size(200, 100);
         formatGroupBox.TabIndex = 0;
@@ -238,7 +238,7 @@ partial class MainForm {
         // rbMP3
         // 
         rbMP3.Font = new System.Drawing.Font("微软雅黑", 9F);
-        rbMP3.Location = new System.Drawing.Point(0, 0);
+        rbMP3.Location = new System.Drawing.Point(6, 20);
         rbMP3.Name = "rbMP3";
         rbMP3.Size = new System.Drawing.Size(104, 24);
         rbMP3.TabIndex = 0;
@@ -248,7 +248,7 @@ partial class MainForm {
         // 
         rbWAV.Checked = true;
         rbWAV.Font = new System.Drawing.Font("微软雅黑", 9F);
-        rbWAV.Location = new System.Drawing.Point(0, 0);
+        rbWAV.Location = new System.Drawing.Point(6, 45);
         rbWAV.Name = "rbWAV";
         rbWAV.Size = new System.Drawing.Size(104, 24);
         rbWAV.TabIndex = 1;
@@ -258,7 +258,7 @@ partial class MainForm {
         // rbAAC
         // 
         rbAAC.Font = new System.Drawing.Font("微软雅黑", 9F);
-        rbAAC.Location = new System.Drawing.Point(0, 0);
+        rbAAC.Location = new System.Drawing.Point(6, 70);
         rbAAC.Name = "rbAAC";
         rbAAC.Size = new System.Drawing.Size(104, 24);
         rbAAC.TabIndex = 2;
@@ -268,7 +268,7 @@ partial class MainForm {
         // 
         lblFormat.AutoSize = true;
         lblFormat.Font = new System.Drawing.Font("微软雅黑", 9F);
-        lblFormat.Location = new System.Drawing.Point(15, 94);
+        lblFormat.Location = new System.Drawing.Point(110, 22);
         lblFormat.Name = "lblFormat";
         lblFormat.Size = new System.Drawing.Size(80, 17);
         lblFormat.TabIndex = 8;
@@ -366,6 +366,17 @@ partial class MainForm {
         Controls.Add(cmbQuality);
         Controls.Add(btnPlay);
         Controls.Add(groupBoxOutputPath);
+        Controls.Add(formatGroupBox);
+        Controls.Add(btnSelectFile);
+        Controls.Add(btnSelectFolder);
+        Controls.Add(btnClean);
+        Controls.Add(filesListView);
+        Controls.Add(progressBar);
+        Controls.Add(lblStatus);
+        Controls.Add(pathGroupBox);
+        Controls.Add(pictureBoxLogo);
+        Controls.Add(lblDemucs);
+        Controls.Add(menuStrip);
         FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
         Icon = (System.Drawing.Icon)resources.GetObject("$this.Icon");
         MainMenuStrip = menuStrip;

@@ -17,6 +17,8 @@ public sealed partial class MainForm : Form {
     private System.Threading.CancellationTokenSource cancellationTokenSource;
     private string lastOutputDirectory = string.Empty;
     private StoreContext _storeContext = null;
+    private System.Media.SoundPlayer soundPlayer;
+    private static readonly string[] AudioExtensions = { ".mp3", ".wav", ".flac", ".m4a", ".aac", ".ogg" };
 
     public MainForm() {
         InitializeComponent();
@@ -410,5 +412,139 @@ public sealed partial class MainForm : Form {
                 if (used.TotalDays <= 0) Invoke(new Action(() => Application.Exit()));
             }
         } catch { }
+    }
+
+    private void InitializeApp() {
+        string appDirectory = GetWorkingDirectory();
+        demucsPath = Path.Combine(appDirectory, "demucs", "demucs.exe");
+        ffmpegPath = Path.Combine(appDirectory, "ffmpeg", "ffmpeg.exe");
+        outputPath = Path.Combine(appDirectory, "models");
+        // The trial check calls Invoke, so the checks wait until the window exists.
+        Shown += (sender, e) => RunStartupChecks();
+    }
+
+    private void UpdateButtonStates() {
+        btnClean.Enabled = selectedFiles.Count > 0 && File.Exists(demucsPath) && Directory.Exists(outputPath) && !isProcessing;
+        btnPlay.Enabled = filesListView.SelectedItems.Count > 0 || soundPlayer != null;
+    }
+
+    private async void btnSelectFile_Click(object sender, EventArgs e) {
+        using (var dialog = new OpenFileDialog()) {
+            dialog.Title = "选择音频文件";
+            dialog.Filter = "音频文件|*.mp3;*.wav;*.flac;*.m4a;*.aac;*.ogg";
+            dialog.Multiselect = true;
+            if (dialog.ShowDialog() == DialogResult.OK) await SetSelectedFilesAsync(dialog.FileNames);
+        }
+    }
+
+    private async void btnSelectFolder_Click(object sender, EventArgs e) {
+        using (var dialog = new FolderBrowserDialog()) {
+            dialog.Description = "选择包含音频文件的文件夹";
+            if (dialog.ShowDialog() != DialogResult.OK) return;
+            string[] files = Directory.GetFiles(dialog.SelectedPath).Where(f => AudioExtensions.Contains(Path.GetExtension(f).ToLower())).OrderBy(f => f).ToArray();
+            if (files.Length == 0) {
+                MessageBox.Show("所选文件夹中没有音频文件。", "提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return;
+            }
+            await SetSelectedFilesAsync(files);
+        }
+    }
+
+    /// <summary>
+    /// Row i of filesListView stands for selectedFiles[i]. The files' folder becomes the output
+    /// folder when none is set yet and it can be written.
+    /// </summary>
+    private async Task SetSelectedFilesAsync(string[] files) {
+        selectedFiles = files.ToList();
+        filesListView.Items.Clear();
+        foreach (string file in selectedFiles) filesListView.Items.Add(new ListViewItem(new[] { Path.GetFileName(file), file, "等待处理" }));
+        if (string.IsNullOrEmpty(lastOutputDirectory)) {
+            string directory = Path.GetDirectoryName(selectedFiles[0]);
+            if (await CanWriteToDirectoryAsync(directory)) {
+                lastOutputDirectory = directory;
+                outputPathTextBox.Text = directory;
+            }
+        }
+        UpdateButtonStates();
+    }
+
+    private void FilesListView_SelectedIndexChanged(object sender, EventArgs e) {
+        UpdateButtonStates();
+    }
+
+    private void btnPlay_Click(object sender, EventArgs e) {
+        try {
+            if (soundPlayer != null) {
+                soundPlayer.Stop();
+                soundPlayer.Dispose();
+                soundPlayer = null;
+            } else if (filesListView.SelectedIndices.Count > 0) {
+                soundPlayer = new System.Media.SoundPlayer(selectedFiles[filesListView.SelectedIndices[0]]);
+                soundPlayer.Play();
+            }
+        } catch (Exception ex) {
+            soundPlayer?.Dispose();
+            soundPlayer = null;
+            MessageBox.Show("播放失败: " + ex.Message, "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+        UpdateButtonStates();
+    }
+
+    private async void 检查更新ToolStripMenuItem_Click(object sender, ToolStripItemClickedEventArgs e) {
+        if (e.ClickedItem != 检查更新ToolStripMenuItem) return;
+        try {
+            StoreContext context = _storeContext ?? StoreContext.GetDefault();
+            var updates = await context.GetAppAndOptionalPackageUpdatesAsync();
+            if (updates.Count > 0) MessageBox.Show($"有 {updates.Count} 个可用更新，请在 Microsoft Store 中更新。", "检查更新", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            else MessageBox.Show("当前已是最新版本。", "检查更新", MessageBoxButtons.OK, MessageBoxIcon.Information);
+        } catch (Exception ex) {
+            MessageBox.Show("检查更新失败: " + ex.Message, "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+    }
+
+    private static string GetWorkingDirectory() {
+        return AppDomain.CurrentDomain.BaseDirectory;
+    }
+
+    private static void CleanupTempFiles(string path) {
+        try {
+            if (File.Exists(path)) File.Delete(path);
+        } catch { }
+    }
+
+    private static string GetDetailedErrorMessage(Exception ex, string filePath) {
+        return ex.InnerException == null ? ex.Message : ex.Message + " (" + ex.InnerException.Message + ")";
+    }
+
+    /// <summary>
+    /// The last non-empty line of the error text, or of the output when the error text is empty.
+    /// </summary>
+    private static string ExtractErrorMessage(string output, string error) {
+        string text = string.IsNullOrWhiteSpace(error) ? output : error;
+        return text.Split('\r', '\n').LastOrDefault(line => line.Trim().Length > 0) ?? string.Empty;
+    }
+
+    private static string FindSeparatedFile(string demucsInput, string folder) {
+        string name = Path.GetFileNameWithoutExtension(demucsInput);
+        return Directory.GetFiles(folder, "*", SearchOption.AllDirectories).FirstOrDefault(f => Path.GetFileName(f).Contains(name));
+    }
+
+    private string GetOutputFormat(string inputExtension) {
+        if (rbMP3.Checked) return ".mp3";
+        if (rbAAC.Checked) return ".aac";
+        if (rbWAV.Checked) return ".wav";
+        return inputExtension;
+    }
+
+    private static string GetCodecArguments(string format) {
+        switch (format) {
+            case ".mp3": return "-c:a libmp3lame";
+            case ".aac":
+            case ".m4a": return "-c:a aac";
+            case ".flac": return "-c:a flac";
+            case ".ogg": return "-c:a libvorbis";
+            case ".wav": return "-c:a pcm_s16le";
+            default: return string.Empty;
+        }
     }
 }
