@@ -431,7 +431,7 @@ public sealed partial class MainForm : Form {
     private async void btnSelectFile_Click(object sender, EventArgs e) {
         using (var dialog = new OpenFileDialog()) {
             dialog.Title = "选择音频文件";
-            dialog.Filter = "音频文件|*.mp3;*.wav;*.flac;*.m4a;*.aac;*.ogg";
+            dialog.Filter = "音频文件|" + string.Join(";", AudioExtensions.Select(extension => "*" + extension));
             dialog.Multiselect = true;
             if (dialog.ShowDialog() == DialogResult.OK) await SetSelectedFilesAsync(dialog.FileNames);
         }
