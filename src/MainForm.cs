@@ -161,7 +161,8 @@ public sealed partial class MainForm : Form {
 
             string demucsInput = tempInputWav;
             string demucsArguments = $"{StringTable.Get(-1369437267)}{demucsInput}{StringTable.Get(-1369437275)}{outputPath}{StringTable.Get(-1369437261)}{finalOutputDir}{StringTable.Get(-1369437267)}";
-            CommandResult demucsResult = await RunProcessAsync(demucsPath, demucsArguments, GetWorkingDirectory(), token);
+            // Separating a full song takes minutes without a fast GPU, so Demucs has no time limit.
+            CommandResult demucsResult = await RunProcessAsync(demucsPath, demucsArguments, GetWorkingDirectory(), token, System.Threading.Timeout.Infinite);
             if (demucsResult.ExitCode != 0) {
                 string errorMessage = ExtractErrorMessage(demucsResult.Output, demucsResult.Error);
                 throw new Exception(StringTable.Get(-1369437220) + errorMessage);
@@ -234,10 +235,11 @@ public sealed partial class MainForm : Form {
 
     /// <summary>
     /// Both streams are read through events rather than ReadToEnd, so a child that fills one pipe
-    /// cannot block on it. The process is killed and an exception thrown if it runs past 120000 ms
-    /// (2 minutes).
+    /// cannot block on it. The process is killed and an exception thrown if it runs past
+    /// timeoutMilliseconds (120000 ms, 2 minutes, unless the caller gives another). It is also
+    /// killed when the token is cancelled.
     /// </summary>
-    private static async Task<CommandResult> RunProcessAsync(string exePath, string arguments, string workingDirectory, System.Threading.CancellationToken token) {
+    private static async Task<CommandResult> RunProcessAsync(string exePath, string arguments, string workingDirectory, System.Threading.CancellationToken token, int timeoutMilliseconds = 120000) {
         var processStartInfo = new ProcessStartInfo { FileName = exePath, Arguments = arguments, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, CreateNoWindow = true, WindowStyle = ProcessWindowStyle.Hidden, StandardOutputEncoding = Encoding.UTF8, StandardErrorEncoding = Encoding.UTF8, WorkingDirectory = workingDirectory };
         var outputBuilder = new StringBuilder(); var errorBuilder = new StringBuilder();
         using Process process = new Process { StartInfo = processStartInfo, EnableRaisingEvents = true };
@@ -246,9 +248,10 @@ public sealed partial class MainForm : Form {
         process.OutputDataReceived += OnOutputDataReceived; process.ErrorDataReceived += OnErrorDataReceived;
         if (!process.Start()) throw new Exception($"Failed to start process: {exePath}");
         process.BeginOutputReadLine(); process.BeginErrorReadLine();
-        // The token is passed to Task.Run, not to WaitForExit. Once the wait has begun, it lasts
-        // until the child exits or the 120 s limit passes.
-        bool exited = await Task.Run(() => process.WaitForExit(120000), token);
+        using var killOnCancel = token.Register(() => { try { process.Kill(); } catch { } });
+        // A cancelled token kills the child, which ends the wait. Otherwise the wait lasts until
+        // the child exits or the time limit passes.
+        bool exited = await Task.Run(() => process.WaitForExit(timeoutMilliseconds), token);
         if (!exited) { process.Kill(); throw new Exception(StringTable.Get(-1369438063) + exePath); }
         await Task.Delay(1000, token); // Allow output flush
         string output = outputBuilder.ToString(); string errors = errorBuilder.ToString();

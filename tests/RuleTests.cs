@@ -32,7 +32,7 @@ public class RuleTests : Ui {
     [Fact]
     public void RunProcessReturnsTheExitCodeWithOutputAndErrorText() {
         Open();
-        Task task = Run("RunProcessAsync", "/bin/sh", "-c \"echo out; echo err >&2; exit 3\"", Folder, CancellationToken.None);
+        Task task = Run("RunProcessAsync", "/bin/sh", "-c \"echo out; echo err >&2; exit 3\"", Folder, CancellationToken.None, Type.Missing);
         object result = task.GetType().GetProperty("Result").GetValue(task);
         Assert.Equal(3, result.GetType().GetProperty("ExitCode").GetValue(result));
         Assert.Equal("out\n", result.GetType().GetProperty("Output").GetValue(result));
