@@ -294,7 +294,7 @@ partial class MainForm {
         menuStrip.Name = "menuStrip";
         menuStrip.Size = new System.Drawing.Size(853, 24);
         menuStrip.TabIndex = 5;
-        menuStrip.ItemClicked += 检查更新ToolStripMenuItem_Click;
+        检查更新ToolStripMenuItem.Click += 检查更新ToolStripMenuItem_Click;
         // 
         // 帮助ToolStripMenuItem
         // 

@@ -493,8 +493,7 @@ public sealed partial class MainForm : Form {
         UpdateButtonStates();
     }
 
-    private async void 检查更新ToolStripMenuItem_Click(object sender, ToolStripItemClickedEventArgs e) {
-        if (e.ClickedItem != 检查更新ToolStripMenuItem) return;
+    private async void 检查更新ToolStripMenuItem_Click(object sender, EventArgs e) {
         try {
             StoreContext context = _storeContext ?? StoreContext.GetDefault();
             var updates = await context.GetAppAndOptionalPackageUpdatesAsync();

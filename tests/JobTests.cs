@@ -104,12 +104,16 @@ public class JobTests : Ui {
     }
 
     [Fact]
-    public void CheckForUpdatesShowsTheAnswer() {
+    public void CheckForUpdatesShowsTheAnswerAndOnlyItsOwnItemStartsIt() {
         Open();
-        var clicked = new ToolStripItemClickedEventArgs(Get<ToolStripMenuItem>("检查更新ToolStripMenuItem"));
-        typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Get("menuStrip"), new object[] { clicked });
-        Pump(() => Messages.Count == 1);
-        Assert.Equal("当前已是最新版本。", Messages[0]);
+        var strip = Get<MenuStrip>("menuStrip");
+        foreach (string item in new[] { "帮助ToolStripMenuItem", "检查更新ToolStripMenuItem" }) {
+            var point = Get<ToolStripMenuItem>(item).Bounds.Location + new System.Drawing.Size(5, 5);
+            foreach (string mouse in new[] { "OnMouseMove", "OnMouseDown", "OnMouseUp" }) typeof(ToolStrip).GetMethod(mouse, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(strip, new object[] { new MouseEventArgs(MouseButtons.Left, 1, point.X, point.Y, 0) });
+            Pump(500);
+        }
+        Pump(() => Messages.Count > 0);
+        Assert.Equal(new[] { "当前已是最新版本。" }, Messages);
     }
 
     [Fact]
