@@ -26,6 +26,7 @@ public class JobTests : Ui {
         Open();
         Pump(1000);
         Assert.True(Form.Visible);
+        foreach (string control in new[] { "btnSelectFile", "btnSelectFolder", "btnClean", "filesListView", "progressBar", "lblStatus", "pathGroupBox", "pictureBoxLogo", "lblDemucs", "formatGroupBox", "menuStrip" }) Assert.Same(Form, Get<Control>(control).Parent);
     }
 
     [Fact]
@@ -76,6 +77,8 @@ public class JobTests : Ui {
             Get<RadioButton>(button).Checked = true;
             Assert.Equal(format, Call("GetOutputFormat", ".flac"));
         }
+        var places = Get<GroupBox>("formatGroupBox").Controls.Cast<Control>().Select(c => c.Bounds).ToList();
+        Assert.All(places, place => Assert.Single(places, other => other.IntersectsWith(place)));
     }
 
     [Fact]
