@@ -11,7 +11,7 @@ using Windows.Services.Store;
 public sealed partial class MainForm : Form {
     private string demucsPath;
     private string ffmpegPath;
-    private string outputPath;
+    private string modelsPath;
     private List<string> selectedFiles = new List<string>();
     private bool isProcessing = false;
     private System.Threading.CancellationTokenSource cancellationTokenSource;
@@ -51,8 +51,8 @@ public sealed partial class MainForm : Form {
                 btnClean.Enabled = false;
                 return;
             }
-            if (!Directory.Exists(outputPath)) {
-                MessageBox.Show(StringTable.Get(-1369437671) + outputPath + StringTable.Get(-1369437644), StringTable.Get(-1369437566), MessageBoxButtons.OK, MessageBoxIcon.Error);
+            if (!Directory.Exists(modelsPath)) {
+                MessageBox.Show(StringTable.Get(-1369437671) + modelsPath + StringTable.Get(-1369437644), StringTable.Get(-1369437566), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 btnClean.Enabled = false;
                 return;
             }
@@ -77,7 +77,7 @@ public sealed partial class MainForm : Form {
             return;
         }
         if (!File.Exists(demucsPath)) { MessageBox.Show(StringTable.Get(-1369439242), "错误", MessageBoxButtons.OK, MessageBoxIcon.Error); return; }
-        if (!Directory.Exists(outputPath)) { MessageBox.Show(StringTable.Get(-1369440216), "错误", MessageBoxButtons.OK, MessageBoxIcon.Error); return; }
+        if (!Directory.Exists(modelsPath)) { MessageBox.Show(StringTable.Get(-1369440216), "错误", MessageBoxButtons.OK, MessageBoxIcon.Error); return; }
 
         isProcessing = true; btnClean.Enabled = false; btnSelectFile.Enabled = false; btnSelectFolder.Enabled = false; btnPlay.Enabled = false;
         cancellationTokenSource = new System.Threading.CancellationTokenSource();
@@ -113,7 +113,7 @@ public sealed partial class MainForm : Form {
             MessageBox.Show(summaryMessage, "处理结果", MessageBoxButtons.OK, failCount > 0 ? MessageBoxIcon.Warning : MessageBoxIcon.Information);
             if (successCount > 0 && !string.IsNullOrEmpty(savedOutputDirectory)) { if (MessageBox.Show("处理完成，是否打开输出文件夹？", "打开输出", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes) { if (Directory.Exists(savedOutputDirectory)) Process.Start("explorer.exe", savedOutputDirectory); } }
         } catch (Exception ex) { MessageBox.Show("处理过程中发生未捕获错误: " + ex.Message, "错误", MessageBoxButtons.OK, MessageBoxIcon.Error); }
-        finally { isProcessing = false; btnClean.Enabled = selectedFiles.Count > 0 && File.Exists(demucsPath) && Directory.Exists(outputPath); btnSelectFile.Enabled = true; btnSelectFolder.Enabled = true; btnPlay.Enabled = true; lblProgress.Text = $"已完成 {progressBar.Value}/{selectedFiles.Count} 个文件"; cancellationTokenSource?.Dispose(); cancellationTokenSource = null; }
+        finally { isProcessing = false; btnClean.Enabled = selectedFiles.Count > 0 && File.Exists(demucsPath) && Directory.Exists(modelsPath); btnSelectFile.Enabled = true; btnSelectFolder.Enabled = true; btnPlay.Enabled = true; lblProgress.Text = $"已完成 {progressBar.Value}/{selectedFiles.Count} 个文件"; cancellationTokenSource?.Dispose(); cancellationTokenSource = null; }
     }
 
     /// <summary>
@@ -160,7 +160,7 @@ public sealed partial class MainForm : Form {
             if (!File.Exists(tempInputWav)) throw new Exception(StringTable.Get(-1369437314) + tempInputWav + StringTable.Get(-1369437312));
 
             string demucsInput = tempInputWav;
-            string demucsArguments = $"{StringTable.Get(-1369437267)}{demucsInput}{StringTable.Get(-1369437275)}{outputPath}{StringTable.Get(-1369437261)}{finalOutputDir}{StringTable.Get(-1369437267)}";
+            string demucsArguments = $"{StringTable.Get(-1369437267)}{demucsInput}{StringTable.Get(-1369437275)}{modelsPath}{StringTable.Get(-1369437261)}{finalOutputDir}{StringTable.Get(-1369437267)}";
             // Separating a full song takes minutes without a fast GPU, so Demucs has no time limit.
             CommandResult demucsResult = await RunProcessAsync(demucsPath, demucsArguments, GetWorkingDirectory(), token, System.Threading.Timeout.Infinite);
             if (demucsResult.ExitCode != 0) {
@@ -356,7 +356,7 @@ public sealed partial class MainForm : Form {
         }
         if (!File.Exists(demucsPath)) problems.AppendLine($"{StringTable.Get(-1369438420)}{demucsPath}");
         if (!File.Exists(ffmpegPath)) problems.AppendLine($"{StringTable.Get(-1369438369)}{ffmpegPath}");
-        if (!Directory.Exists(outputPath)) problems.AppendLine($"{StringTable.Get(-1369438342)}{outputPath}");
+        if (!Directory.Exists(modelsPath)) problems.AppendLine($"{StringTable.Get(-1369438342)}{modelsPath}");
         if (problems.Length > 0) throw new Exception($"{StringTable.Get(-1369438335)}{problems}");
     }
 
@@ -421,13 +421,13 @@ public sealed partial class MainForm : Form {
         string appDirectory = GetWorkingDirectory();
         demucsPath = Path.Combine(appDirectory, "demucs", "demucs.exe");
         ffmpegPath = Path.Combine(appDirectory, "ffmpeg", "ffmpeg.exe");
-        outputPath = Path.Combine(appDirectory, "models");
+        modelsPath = Path.Combine(appDirectory, "models");
         // The trial check calls Invoke, so the checks wait until the window exists.
         Shown += (sender, e) => RunStartupChecks();
     }
 
     private void UpdateButtonStates() {
-        btnClean.Enabled = selectedFiles.Count > 0 && File.Exists(demucsPath) && Directory.Exists(outputPath) && !isProcessing;
+        btnClean.Enabled = selectedFiles.Count > 0 && File.Exists(demucsPath) && Directory.Exists(modelsPath) && !isProcessing;
         btnPlay.Enabled = filesListView.SelectedItems.Count > 0 || soundPlayer != null;
     }
 

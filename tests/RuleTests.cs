@@ -12,7 +12,7 @@ public class RuleTests : Ui {
         Open(laidOut: false);
         string input = Path.Combine(Folder, "missing.wav"), output = Path.Combine(Folder, "out");
         string message = Run("ValidateEnvironmentAsync", input, output).Exception.InnerException.Message;
-        foreach (string path in new[] { input, Get<string>("demucsPath"), Get<string>("ffmpegPath"), Get<string>("outputPath") }) Assert.Contains(path, message);
+        foreach (string path in new[] { input, Get<string>("demucsPath"), Get<string>("ffmpegPath"), Get<string>("modelsPath") }) Assert.Contains(path, message);
         Assert.True(Directory.Exists(output));
     }
 

@@ -43,7 +43,7 @@ public abstract class Ui : IDisposable {
         if (laidOut) {
             Set("demucsPath", Path.Combine(Repository(), "stubs", "demucs"));
             Set("ffmpegPath", "/usr/bin/ffmpeg");
-            Set("outputPath", Directory.CreateDirectory(Path.Combine(Folder, "models")).FullName);
+            Set("modelsPath", Directory.CreateDirectory(Path.Combine(Folder, "models")).FullName);
         }
         Form.Show();
         Pump(() => Get("_storeContext") != null || Messages.Count > 0 || !Form.Visible);
