@@ -86,7 +86,7 @@ public sealed partial class MainForm : Form {
             int successCount = 0, failCount = 0; 
             // A snapshot of the output folder. Changing the folder in the middle of a batch does
             // not split the batch's output across two places.
-            string savedOutputDirectory = this.lastOutputDirectory; 
+            string savedOutputDirectory = lastOutputDirectory; 
             List<string> failedFilesDetails = new List<string>(); 
 
             for (int i = 0; i < selectedFiles.Count; i++) {
@@ -159,8 +159,7 @@ public sealed partial class MainForm : Form {
             await ConvertToWavAsync(inputFilePath, tempInputWav, token);
             if (!File.Exists(tempInputWav)) throw new Exception(StringTable.Get(-1369437314) + tempInputWav + StringTable.Get(-1369437312));
 
-            string demucsInput = tempInputWav;
-            string demucsArguments = $"{StringTable.Get(-1369437267)}{demucsInput}{StringTable.Get(-1369437275)}{modelsPath}{StringTable.Get(-1369437261)}{finalOutputDir}{StringTable.Get(-1369437267)}";
+            string demucsArguments = $"{StringTable.Get(-1369437267)}{tempInputWav}{StringTable.Get(-1369437275)}{modelsPath}{StringTable.Get(-1369437261)}{finalOutputDir}{StringTable.Get(-1369437267)}";
             // Separating a full song takes minutes without a fast GPU, so Demucs has no time limit.
             CommandResult demucsResult = await RunProcessAsync(demucsPath, demucsArguments, GetWorkingDirectory(), token, System.Threading.Timeout.Infinite);
             if (demucsResult.ExitCode != 0) {
@@ -171,7 +170,7 @@ public sealed partial class MainForm : Form {
             // The expected name is tried first. Only when it is absent is the folder searched
             // based on the Demucs input name.
             string separatedFile = Path.Combine(finalOutputDir, originalFileName + StringTable.Get(-1369437195));
-            if (!File.Exists(separatedFile)) separatedFile = FindSeparatedFile(demucsInput, finalOutputDir);
+            if (!File.Exists(separatedFile)) separatedFile = FindSeparatedFile(tempInputWav, finalOutputDir);
             if (string.IsNullOrEmpty(separatedFile) || !File.Exists(separatedFile)) throw new Exception(StringTable.Get(-1369438205) + finalOutputDir);
 
             string targetFormat = GetOutputFormat(inputExtension);
@@ -254,8 +253,7 @@ public sealed partial class MainForm : Form {
         bool exited = await Task.Run(() => process.WaitForExit(timeoutMilliseconds), token);
         if (!exited) { process.Kill(); throw new Exception(StringTable.Get(-1369438063) + exePath); }
         await Task.Delay(1000, token); // Allow output flush
-        string output = outputBuilder.ToString(); string errors = errorBuilder.ToString();
-        return new CommandResult { ExitCode = process.ExitCode, Output = output, Error = errors };
+        return new CommandResult { ExitCode = process.ExitCode, Output = outputBuilder.ToString(), Error = errorBuilder.ToString() };
     }
 
     /// <summary>
